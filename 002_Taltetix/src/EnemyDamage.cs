@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class EnemyDamage : MonoBehaviour
+
+{
+   
+    void Start()
+    {
+    
+    }
+
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,6 @@
+namespace Taltetix.FPSFrameworkPro {
+    /// <summary>
+    /// Declares no members; it exists only as a type here.
+    /// </summary>
+    public class FPSFrameworkProCore {}
+}
