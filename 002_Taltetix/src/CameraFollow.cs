@@ -25,8 +25,8 @@ public class CameraFollow : MonoBehaviour
 
         if (zMove == false)
         {
-            // While locked, z may grow but never drops below the camera's current z.
-            targetCamPos.z = Mathf.Max(targetCamPos.z, transform.position.z);
+            // While locked, z stays at the camera's current z.
+            targetCamPos.z = transform.position.z;
         }
         //move to target camPosition with smoothing
         transform.position = Vector3.Lerp(transform.position, targetCamPos, smoothing * Time.deltaTime);
@@ -43,7 +43,10 @@ public class CameraFollow : MonoBehaviour
 
     public void OnTriggerExit(Collider other)
     {
-        // Any collider leaving unlocks z, tagged Finish or not.
-        zMove = true;
+        // Only the Finish collider leaving unlocks z.
+        if (other.CompareTag("Finish"))
+        {
+            zMove = true;
+        }
     }
 }

@@ -1133,7 +1133,7 @@ public class EnemyA2 : MonoBehaviour
 		if (damageOnce == false && shieldOK == true && stateInfo[0].clip.name == "NPS_Warr_shield_block" || damageOnce == false && shieldOK == true && stateInfo[0].clip.name == "Block" || damageOnce == false && shieldOK == true && stateInfo[0].clip.name == "BlockIdle" || damageOnce == false && shieldOK == true && stateInfo[0].clip.name == "ARPG_Halberd_Guard")
 		{
 			damageOnce = true;
-			player = null;
+			player = other.gameObject.transform.root.gameObject;
 			enemyTarget = null;
 			enemyTarget = player.transform;
 			Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, base.transform.rotation), 0.8f);
@@ -1143,7 +1143,7 @@ public class EnemyA2 : MonoBehaviour
 		else if (damageOnce == false && shieldOK == false && stateInfo[0].clip.name == "NPS_Warr_shield_block" || damageOnce == false && shieldOK == false && stateInfo[0].clip.name == "Block" || damageOnce == false && shieldOK == false && stateInfo[0].clip.name == "BlockIdle" || damageOnce == false && shieldOK == false && stateInfo[0].clip.name == "ARPG_Halberd_Guard")
 		{
 			damageOnce = true;
-			player = null;
+			player = other.gameObject.transform.root.gameObject;
 			enemyTarget = null;
 			enemyTarget = player.transform;
 			Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, base.transform.rotation), 0.8f);

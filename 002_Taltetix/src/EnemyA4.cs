@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Mirror;
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.Audio;
 using UnityEngine.Events;
 using EnemyAI;
 
@@ -183,7 +182,7 @@ public class EnemyA4 : MonoBehaviour
     {
 		eneHealth1 = GetComponent<EnemyHealth>();
 		chara = GetComponent<CharacterController>();
-		gameManager = GameObject.Find("GameManager");
+		gameManager = GameObject.Find("GameManager2");
 		manager = gameManager.GetComponent<GameManager2>();
 		anim = GetComponent<Animator>();
 		navMeshAgent = GetComponent<NavMeshAgent>();

@@ -102,8 +102,8 @@ public class PlayerControllerA : MonoBehaviour
     void Shoot()
     {
         RaycastHit hit;
-        // The ray reaches 45 units; the public range field is not used here.
-        if (Physics.Raycast(mainCamera.transform.position, mainCamera.transform.forward, out hit, 45f, hittableLayers))
+        // The ray reaches the gun's range.
+        if (Physics.Raycast(mainCamera.transform.position, mainCamera.transform.forward, out hit, range, hittableLayers))
         {
 
             EnemyHealth enemy = hit.collider.GetComponent<EnemyHealth>();

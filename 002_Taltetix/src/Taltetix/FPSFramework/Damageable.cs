@@ -6,7 +6,7 @@ public class Damageable : MonoBehaviour
 	public GameObject damageEffect;
   public AudioClip damageSound;
   private AudioSource audioSource;
-	private float totalHealth;
+	public float totalHealth;
 
 	// Health variable
 	private float health;
@@ -15,6 +15,12 @@ public class Damageable : MonoBehaviour
 
 	// Death variable
 	private bool dead;
+
+	void Start()
+	{
+		anim = GetComponent<Animator>();
+		health = totalHealth;
+	}
 
 	public void TakeDamage(Vector3 location, Vector3 direction, float damage, Collider bodyPart, GameObject origin = null)
 	{

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Taltetix.FPSFramework
+{
+    public class Actor : MonoBehaviour
+    {
+        public int kills;
+    }
+}
