@@ -65,7 +65,7 @@ namespace UnityEngine
         /// <summary>Stand-in only: empties the scene and the loop's queues and resets the clock.</summary>
         public static void ClearScene()
         {
-            foreach (var g in objects.ToList()) { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); }
+            foreach (var g in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
             objects.Clear(); destroyQueue.Clear(); invokes.Clear(); coroutines.Clear();
             Time.time = 0;
             Input.Clear();
