@@ -1,0 +1,145 @@
+using System.Collections.Generic;
+using EnemyAI;
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+
+/// <summary>EnemyA4 in the mission scene, and EnemyA2 in a small scene of its own.</summary>
+public class EnemyTests : Scene
+{
+    /// <summary>Runs the loop and lists the animator states seen, and "Walk" when walking; an
+    /// attack clip's end sends AttackDelay, as its animation event does in Unity.</summary>
+    static HashSet<string> Play(GameObject go, float seconds)
+    {
+        var anim = go.GetComponent<Animator>();
+        var seen = new HashSet<string>();
+        for (float t = 0; t < seconds; t += Host.FrameTime)
+        {
+            Host.Step(Host.FrameTime);
+            seen.Add(anim.GetCurrentAnimatorClipInfo(0)[0].clip.name);
+            if (anim.GetBool("Walk"))
+                seen.Add("Walk");
+            if (anim.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1)
+                go.SendMessage("AttackDelay");
+        }
+        return seen;
+    }
+
+    [Fact]
+    public void EnemyA4ChasesThePlayerAndAttacksInChains()
+    {
+        Mission("Deal");
+        StartMission();
+        var enemy = Enemies("BlackGod(Clone)")[0];
+        var player = Find("Player").transform;
+        Host.Step(1);
+        Assert.InRange(Vector3.Distance(enemy.transform.position, player.position), 4, 9.5f);
+        var seen = Play(enemy.gameObject, 6);
+        Assert.InRange(Vector3.Distance(enemy.transform.position, player.position), 0, 4.1f);
+        Assert.Contains("Fire", seen);
+    }
+
+    [Fact]
+    public void EnemyA4FriendFollowsThePlayer()
+    {
+        GameManager2 manager = Mission("");
+        var creature = manager.creatureMaster.transform.Find("Enemy5(Clone)").gameObject;
+        var friend = Object.Instantiate(creature, new Vector3(0, 0, -30), Quaternion.identity);
+        friend.tag = "Friend";
+        Host.Step(10);
+        float distance = Vector3.Distance(friend.transform.position, Find("Player").transform.position);
+        Assert.InRange(distance, 2.9f, 20);
+        Assert.True(friend.GetComponent<Animator>().GetBool("Walk"));
+    }
+
+    [Fact]
+    public void EnemyA4HitsAct()
+    {
+        Mission("Deal");
+        StartMission();
+        var enemy = Enemies("Enemy5(Clone)")[0].gameObject;
+        var anim = enemy.GetComponent<Animator>();
+        var mine = new GameObject("Mine") { tag = "Mine" }.AddComponent<BoxCollider>();
+        enemy.SendMessage("OnTriggerEnter", mine);
+        Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("Damage"));
+        Host.Step(0.5f);
+        Assert.True(mine == null);
+
+        var freeze = new GameObject("TSword") { tag = "TSword" }.AddComponent<BoxCollider>();
+        enemy.SendMessage("OnTriggerEnter", freeze);
+        Assert.False(anim.enabled);
+        Assert.False(enemy.GetComponent<NavMeshAgent>().enabled);
+        Host.Step(4.8f);
+        Assert.False(anim.enabled);
+        Host.Step(0.3f);
+        Assert.True(anim.enabled);
+        Assert.True(enemy.GetComponent<NavMeshAgent>().enabled);
+
+        var flame = new GameObject("Flame") { tag = "PFlame" }.AddComponent<ParticleSystem>();
+        flame.CollideWith(enemy);
+        Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("Damage"));
+    }
+
+    static GameObject EnemyA2Scene(Vector3 playerAt, out EnemyA2 enemy)
+    {
+        new GameObject("Terrain").AddComponent<Terrain>();
+        new GameObject("GameManager2");
+        var player = new GameObject("Player") { tag = "Player" };
+        player.AddComponent<CharacterController>();
+        player.transform.position = playerAt;
+        var go = new GameObject("Orc") { tag = "Enemy" };
+        go.AddComponent<CharacterController>();
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<Animator>();
+        go.AddComponent<NavMeshAgent>();
+        go.AddComponent<AudioSource>();
+        enemy = go.AddComponent<EnemyA2>();
+        enemy.bladeEffect = new GameObject("Blade") { isPrefabAsset = true };
+        return player;
+    }
+
+    [Fact]
+    public void EnemyA2WalksToThePlayerAndAttacks()
+    {
+        EnemyA2Scene(new Vector3(0, 0, 30), out EnemyA2 enemy);
+        var seen = Play(enemy.gameObject, 6);
+        Assert.Contains("Walk", seen);
+        Assert.Contains("Fire", seen);
+        Assert.InRange(enemy.transform.position.z, 3, 27);
+    }
+
+    [Fact]
+    public void EnemyA2WandersToNavMeshPointsWhenThePlayerIsFar()
+    {
+        EnemyA2Scene(new Vector3(0, 0, 100), out EnemyA2 enemy);
+        Host.Step(1);
+        Assert.True(enemy.GetComponent<Animator>().GetBool("Walk"));
+        Assert.InRange(Vector3.Distance(enemy.transform.position, Vector3.zero), 0.5f, 15);
+        Assert.InRange(enemy.transform.position.z, -15, 15);
+    }
+
+    [Fact]
+    public void EnemyA2HitsAct()
+    {
+        EnemyA2Scene(new Vector3(0, 0, 100), out EnemyA2 enemy);
+        Host.Step(Host.FrameTime);
+        var anim = enemy.GetComponent<Animator>();
+        var attacker = new GameObject("Knight");
+        var sword = new GameObject("Sword");
+        sword.transform.SetParent(attacker.transform);
+        anim.SetTrigger("Block");
+        enemy.EnemyHit2(Vector3.zero, sword);
+        Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("SDamage"));
+        Assert.NotNull(GameObject.Find("Blade(Clone)"));
+
+        var spark = new GameObject("Spark") { tag = "SwordP" }.AddComponent<ParticleSystem>();
+        enemy.DamageOff();
+        spark.CollideWith(enemy.gameObject);
+        Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("Damage"));
+
+        var burning = EnemyA2Scene(Vector3.zero, out EnemyA2 other);
+        enemy.flameEffect = true;
+        enemy.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = other.GetComponent<CharacterController>() });
+        Assert.True(other.flameEffect);
+    }
+}
