@@ -40,8 +40,7 @@ public class MissionTests : Scene
         Assert.NotNull(Find("MissionSuccessPanel"));
         Assert.Null(Find("Player"));
 
-        Press(KeyCode.Joystick1Button2);
-        Host.Step(2.1f);
+        PressNext();
         Assert.Equal("Title", SceneManager.GetActiveScene().name);
         Assert.Equal(1, GameManager2.dayNumber);
     }
@@ -54,8 +53,7 @@ public class MissionTests : Scene
             GameManager2 manager = Mission("within");
             Assert.Equal("Mission " + (day + 1), Text("MissionHeadText"));
             WinDay(manager);
-            Press(KeyCode.Joystick1Button2);
-            Host.Step(2.1f);
+            PressNext();
         }
         Assert.NotNull(Find("RankPanel"));
         int total = int.Parse(Text("TotalPointText"));
@@ -66,8 +64,7 @@ public class MissionTests : Scene
         Assert.Equal("0", Text("RankingText2"));
         Assert.Equal(0, GameManager2.dayNumber);
 
-        Press(KeyCode.Joystick1Button2);
-        Host.Step(2.1f);
+        PressNext();
         Assert.Equal("EndingA", SceneManager.GetActiveScene().name);
     }
 
@@ -80,12 +77,10 @@ public class MissionTests : Scene
         StartMission();
         manager.timeRemaining = 0.1f;
         Host.Step(0.2f);
-        Press(KeyCode.Joystick1Button2);
-        Host.Step(2.1f);
+        PressNext();
         Assert.Equal("0", Text("TotalPointText"));
         Assert.Equal("D", Text("RankingStatusText"));
-        Press(KeyCode.Joystick1Button2);
-        Host.Step(2.1f);
+        PressNext();
         Assert.Equal("Title", SceneManager.GetActiveScene().name);
     }
 
@@ -190,8 +185,7 @@ public class MissionTests : Scene
         Assert.Null(Find("MissionFailedPanel"));
         Host.Step(1.1f);
         Assert.NotNull(Find("MissionFailedPanel"));
-        Press(KeyCode.Joystick1Button2);
-        Host.Step(2.1f);
+        PressNext();
         Assert.Equal("Title", SceneManager.GetActiveScene().name);
         Assert.Equal(1, GameManager2.dayNumber);
     }
@@ -207,8 +201,7 @@ public class MissionTests : Scene
         Assert.Null(Find("MissionFailedPanel"));
         Host.Step(0.2f);
         Assert.NotNull(Find("MissionFailedPanel"));
-        Press(KeyCode.Joystick1Button2);
-        Host.Step(2.1f);
+        PressNext();
         Assert.Equal("Title", SceneManager.GetActiveScene().name);
         Assert.Equal(0, GameManager2.dayNumber);
     }
@@ -384,8 +377,7 @@ public class MissionTests : Scene
         StartMission();
         Find("Player").GetComponent<SimplePlayerHealth>().TakeDamage(Vector3.zero, Vector3.zero, 30, null, null);
         Kill("BlackGod(Clone)", 2);
-        Press(KeyCode.Joystick1Button2);
-        Host.Step(2.1f);
+        PressNext();
         Mission("");
         var health = Find("Player").GetComponent<SimplePlayerHealth>();
         Assert.Equal(70, health.PHealth());

@@ -52,6 +52,13 @@ public abstract class Scene
         throw new System.InvalidOperationException("No seed draws " + missionText);
     }
 
+    /// <summary>Presses the button on a result panel and waits for the next scene.</summary>
+    protected static void PressNext()
+    {
+        Press(KeyCode.Joystick1Button2);
+        Host.Step(2.1f);
+    }
+
     /// <summary>Presses the start button and lets the mission begin.</summary>
     protected static void StartMission()
     {

@@ -40,15 +40,11 @@ namespace UnityEngine
 
     public class AnimationClip : Object { }
 
-    public class AudioClip : Object
-    {
-        public float length;
-    }
+    public class AudioClip : Object { }
 
     /// <summary>There is no sound device here: playing only marks the source as playing.</summary>
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }

@@ -110,7 +110,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (!components.Any(r.m_Type1.IsInstanceOfType)) AddComponent(r.m_Type1);
+                if (!components.Any(r.type.IsInstanceOfType)) AddComponent(r.type);
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             if (c is RectTransform rect)
@@ -264,7 +264,6 @@ namespace UnityEngine
         }
 
         public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
-        public void LookAt(Transform target) => LookAt(target.position);
     }
 
     public class RectTransform : Transform
@@ -275,8 +274,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
-        public Type m_Type1;
-        public RequireComponent(Type requiredComponent) { m_Type1 = requiredComponent; }
+        public readonly Type type;
+        public RequireComponent(Type requiredComponent) { type = requiredComponent; }
     }
 
     public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }

@@ -10,7 +10,6 @@ namespace UnityEngine
         public Vector3 point, normal;
         public float distance;
         public Collider collider;
-        public Transform transform => collider.transform;
     }
 
     public struct LayerMask
@@ -142,14 +141,11 @@ namespace UnityEngine
     {
         public Collider collider;
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public class ControllerColliderHit
     {
-        public CharacterController controller;
         public Collider collider;
-        public GameObject gameObject => collider.gameObject;
     }
 
     /// <summary>A flat terrain whose surface lies at its object's height.</summary>

@@ -13,7 +13,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void Invoke() { foreach (var l in listeners.ToList()) l(); }
     }
 }
@@ -138,7 +137,6 @@ namespace UnityEngine.InputSystem
         {
             public InputAction action { get; }
             internal CallbackContext(InputAction action) { this.action = action; }
-            public TValue ReadValue<TValue>() where TValue : struct => action.ReadValue<TValue>();
         }
     }
 }
