@@ -8,7 +8,7 @@ public class DobleBar : MonoBehaviour
 {
     public Image frontBar;
     public Image backBar;
-    public float followSpeed = 2f;
+    private float followSpeed = 2f;
 
     public void UpdateBar(float current, float max)
     {

@@ -9,9 +9,9 @@ namespace Taltetix.FPSFramework
     [RequireComponent(typeof(UnityEngine.CharacterController))]
     public class FirstPersonController : MonoBehaviour
     {
-        public float walkSpeed = 5f;
-        public float jumpSpeed = 8f;
-        public float gravity = 20f;
+        private float walkSpeed = 5f;
+        private float jumpSpeed = 8f;
+        private float gravity = 20f;
         private UnityEngine.CharacterController controller;
         private float verticalSpeed;
         private bool canJump = true;

@@ -10,7 +10,7 @@ namespace Taltetix.FPSFramework.Animation
         public bool isActive = true;
         public Vector3 targetPosition;
         public Vector3 targetRotation;
-        public float smoothness = 10f;
+        private float smoothness = 10f;
 
         void Update()
         {
