@@ -13,6 +13,7 @@ namespace UnityEngine
     public static class Host
     {
         public const float FrameTime = 0.02f;
+        internal static int frameCount;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<(Object obj, float time)> destroyQueue = new List<(Object, float)>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
@@ -37,6 +38,7 @@ namespace UnityEngine
         {
             for (int n = (int)Math.Round(seconds / FrameTime); n > 0; n--)
             {
+                frameCount++;
                 Time.time += FrameTime;
                 Time.deltaTime = FrameTime;
                 foreach (var b in Live().Where(b => !b.started))
@@ -179,13 +181,16 @@ namespace UnityEngine
         internal readonly MonoBehaviour owner;
         readonly IEnumerator routine;
         Func<bool> ready = () => true;
+        int steppedFrame = -1;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
 
         internal void Step()
         {
-            if (done || !ready()) return;
+            // A coroutine moves on at most once a frame, so "yield return null" waits for the next one.
+            if (done || steppedFrame == Host.frameCount || !ready()) return;
+            steppedFrame = Host.frameCount;
             bool more = false;
             try { more = !owner.destroyed && routine.MoveNext(); }
             catch (Exception e) { Debug.LogException(e); }

@@ -51,8 +51,7 @@ namespace UnityEngine
                 bool miss = false;
                 for (int i = 0; i < 3 && !miss; i++)
                 {
-                    float o = i == 0 ? origin.x : i == 1 ? origin.y : origin.z, v = i == 0 ? d.x : i == 1 ? d.y : d.z;
-                    float lo = i == 0 ? b.min.x : i == 1 ? b.min.y : b.min.z, hi = i == 0 ? b.max.x : i == 1 ? b.max.y : b.max.z;
+                    float o = origin[i], v = d[i], lo = b.min[i], hi = b.max[i];
                     if (System.Math.Abs(v) < 1e-8f) { miss = o < lo || o > hi; continue; }
                     float t1 = (lo - o) / v, t2 = (hi - o) / v;
                     if (t1 > t2) (t1, t2) = (t2, t1);
@@ -61,7 +60,7 @@ namespace UnityEngine
                     miss = near > far;
                 }
                 if (miss || axis < 0 || near >= hitInfo.distance) continue;
-                float s = -System.Math.Sign(axis == 0 ? d.x : axis == 1 ? d.y : d.z);
+                float s = -System.Math.Sign(d[axis]);
                 hitInfo.distance = near;
                 hitInfo.point = origin + d * near;
                 hitInfo.normal = new Vector3(axis == 0 ? s : 0, axis == 1 ? s : 0, axis == 2 ? s : 0);
