@@ -70,6 +70,15 @@ public static class MissionScene
         return at;
     }
 
+    /// <summary>One of the game's one-second animation clips, with its events (time, method).</summary>
+    static AnimationClip Clip(string state, params (float time, string function)[] events)
+    {
+        var clip = new AnimationClip { name = state };
+        foreach (var (time, function) in events)
+            clip.AddEvent(new AnimationEvent { time = time, functionName = function });
+        return clip;
+    }
+
     static GameObject Enemy(string name, GameObject master, Vector3 position, float health)
     {
         var enemy = Obj(name, master, "Enemy");
@@ -79,14 +88,21 @@ public static class MissionScene
         enemy.AddComponent<CharacterController>();
         enemy.AddComponent<Rigidbody>();
         enemy.AddComponent<AudioSource>();
-        enemy.AddComponent<Animator>();
+        var anim = enemy.AddComponent<Animator>();
         enemy.AddComponent<NavMeshAgent>();
         enemy.AddComponent<EnemyHealth>().health = health;
-        if (name == "BlackGod(Clone)")
+        bool hands = name == "BlackGod(Clone)";
+        // The attack clips swing the hands partway and end with AttackDelay; the guard ends with SBoxOff.
+        foreach (string attack in new[] { "Fire", "Combo", "Combo2" })
+            anim.AddClip(hands ? Clip(attack, (0.3f, "LBoxOn"), (0.4f, "RBoxOn"), (0.9f, "AttackDelay")) : Clip(attack, (0.9f, "AttackDelay")));
+        anim.AddClip(Clip("Shield", (0.9f, "SBoxOff")));
+        if (hands)
             foreach (string side in new[] { "Left", "Right" })
             {
                 var hand = Path(enemy, $"SKM_Robots/Bone_Hips/Bone_Spine_01/Bone_Chest/Bone_UpperArm_{side}/Bone_LowerArm_{side}/Bone_Hand_{side}/Cube");
                 hand.tag = "Punch";
+                // At the end of the swing, where a player 3 to 4 units ahead stands.
+                hand.transform.localPosition = new Vector3(side == "Left" ? -0.4f : 0.4f, 1.2f, 3.2f);
                 hand.AddComponent<BoxCollider>().isTrigger = true;
             }
         var ai = enemy.AddComponent<EnemyA4>();

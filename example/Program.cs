@@ -55,6 +55,9 @@ while (!ended && (line = Console.ReadLine()) != null)
     Console.WriteLine("  screen: " + string.Join(" | ", texts.Select(t => $"{t.name}: {t.text}")));
     var panels = new[] { "MissionStartPanel", "MissionSuccessPanel", "MissionFailedPanel", "RankPanel" }.Where(p => GameObject.Find(p) != null);
     Console.WriteLine("  panels open: " + string.Join(", ", panels.DefaultIfEmpty("none")));
+    var hpBar = GameObject.Find("HPBar");
+    if (hpBar != null)
+        Console.WriteLine($"  HP bar: {hpBar.GetComponent<DobleBar>().frontBar.fillAmount * 100:0}%");
     var enemies = UnityEngine.Object.FindObjectsOfType<EnemyHealth>();
     if (enemies.Length > 0)
         Console.WriteLine("  enemies: " + string.Join(", ", enemies.Select(e => $"{e.name} {e.health}")));

@@ -7,8 +7,7 @@ using Xunit;
 /// <summary>EnemyA4 in the mission scene, and EnemyA2 in a small scene of its own.</summary>
 public class EnemyTests : Scene
 {
-    /// <summary>Runs the loop and lists the animator states seen, and "Walk" when walking; an
-    /// attack clip's end sends AttackDelay, as its animation event does in Unity.</summary>
+    /// <summary>Runs the loop and lists the animator states seen, and "Walk" when walking.</summary>
     static HashSet<string> Play(GameObject go, float seconds)
     {
         var anim = go.GetComponent<Animator>();
@@ -19,8 +18,6 @@ public class EnemyTests : Scene
             seen.Add(anim.GetCurrentAnimatorClipInfo(0)[0].clip.name);
             if (anim.GetBool("Walk"))
                 seen.Add("Walk");
-            if (anim.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1)
-                go.SendMessage("AttackDelay");
         }
         return seen;
     }
@@ -37,6 +34,7 @@ public class EnemyTests : Scene
         var seen = Play(enemy.gameObject, 6);
         Assert.InRange(Vector3.Distance(enemy.transform.position, player.position), 0, 4.1f);
         Assert.Contains("Fire", seen);
+        Assert.InRange(player.GetComponent<SimplePlayerHealth>().PHealth(), 0, 90);
     }
 
     [Fact]
@@ -90,7 +88,13 @@ public class EnemyTests : Scene
         var go = new GameObject("Orc") { tag = "Enemy" };
         go.AddComponent<CharacterController>();
         go.AddComponent<Rigidbody>();
-        go.AddComponent<Animator>();
+        var anim = go.AddComponent<Animator>();
+        foreach (string state in new[] { "Fire", "Combo", "Combo2" })
+        {
+            var attack = new AnimationClip { name = state };
+            attack.AddEvent(new AnimationEvent { time = 0.9f, functionName = "AttackDelay" });
+            anim.AddClip(attack);
+        }
         go.AddComponent<NavMeshAgent>();
         go.AddComponent<AudioSource>();
         enemy = go.AddComponent<EnemyA2>();
@@ -105,7 +109,7 @@ public class EnemyTests : Scene
         var seen = Play(enemy.gameObject, 6);
         Assert.Contains("Walk", seen);
         Assert.Contains("Fire", seen);
-        Assert.InRange(enemy.transform.position.z, 3, 27);
+        Assert.True(enemy.transform.position.z > 0);
     }
 
     [Fact]

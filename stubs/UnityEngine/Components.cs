@@ -1,18 +1,24 @@
-// Stand-in for Unity's Animator, audio, Camera, legacy Input, Cursor, Texture2D and particle
-// collisions. Input.PressKey, Input.HoldAxis, Input.mousePosition's setter, Cursor.currentTexture,
-// Cursor.currentHotspot and ParticleSystem.CollideWith are stand-in only, for the host.
+// Stand-in for Unity's Animator with animation clips and events, audio, Camera, legacy Input, Cursor,
+// Texture2D and particle collisions. Animator.AddClip, Input.PressKey, Input.HoldAxis,
+// Input.mousePosition's setter, Cursor.currentTexture, Cursor.currentHotspot and
+// ParticleSystem.CollideWith are stand-in only, for the host.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    /// <summary>The last trigger or cross-fade names the current state, whose normalizedTime grows by one a second.</summary>
+    /// <summary>The last trigger or cross-fade names the current state, whose normalizedTime grows by one a second.
+    /// A state plays the one-second clip of its name, if it was given one, and sends that clip's events.</summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
         string state = "";
         float stateTime;
+
+        /// <summary>Stand-in only, for the host: the state named as the clip plays it.</summary>
+        public void AddClip(AnimationClip clip) => clips[clip.name] = clip;
 
         public void SetTrigger(string name) { state = name; stateTime = 0; }
         public void CrossFade(string stateName, float normalizedTransitionDuration) => SetTrigger(stateName);
@@ -21,7 +27,17 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(state, stateTime);
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) =>
             new[] { new AnimatorClipInfo { clip = new AnimationClip { name = state } } };
-        internal override void Tick() => stateTime += Time.deltaTime;
+
+        /// <summary>Each event whose time the state's time passes in this frame goes by name to every script on the object.</summary>
+        internal override void Tick()
+        {
+            float before = stateTime;
+            stateTime += Time.deltaTime;
+            if (clips.TryGetValue(state, out AnimationClip clip))
+                foreach (var e in clip.events.Where(e => e.time >= before && e.time < stateTime))
+                    if (!gameObject.Message(e.functionName, null))
+                        Debug.LogError($"AnimationEvent '{e.functionName}' has no receiver!");
+        }
     }
 
     public struct AnimatorStateInfo
@@ -38,7 +54,18 @@ namespace UnityEngine
         public AnimationClip clip { get; internal set; }
     }
 
-    public class AnimationClip : Object { }
+    public class AnimationClip : Object
+    {
+        readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
+        public AnimationEvent[] events => eventList.ToArray();
+        public void AddEvent(AnimationEvent evt) => eventList.Add(evt);
+    }
+
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+    }
 
     public class AudioClip : Object { }
 
