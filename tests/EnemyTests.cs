@@ -78,14 +78,21 @@ public class EnemyTests : Scene
         Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("Damage"));
     }
 
-    static GameObject EnemyA2Scene(Vector3 playerAt, out EnemyA2 enemy)
+    /// <summary>A scene with the player and an enemy EnemyA2 at the origin, facing +z.</summary>
+    static EnemyA2 EnemyA2Scene(Vector3 playerAt)
     {
         new GameObject("Terrain").AddComponent<Terrain>();
         new GameObject("GameManager2");
         var player = new GameObject("Player") { tag = "Player" };
         player.AddComponent<CharacterController>();
         player.transform.position = playerAt;
-        var go = new GameObject("Orc") { tag = "Enemy" };
+        return EnemyA2At(Vector3.zero, "Enemy");
+    }
+
+    static EnemyA2 EnemyA2At(Vector3 at, string tag)
+    {
+        var go = new GameObject("Orc") { tag = tag };
+        go.transform.position = at;
         go.AddComponent<CharacterController>();
         go.AddComponent<Rigidbody>();
         var anim = go.AddComponent<Animator>();
@@ -97,15 +104,18 @@ public class EnemyTests : Scene
         }
         go.AddComponent<NavMeshAgent>();
         go.AddComponent<AudioSource>();
-        enemy = go.AddComponent<EnemyA2>();
+        var enemy = go.AddComponent<EnemyA2>();
         enemy.bladeEffect = new GameObject("Blade") { isPrefabAsset = true };
-        return player;
+        enemy.fireEffect = new GameObject("Fire");
+        enemy.fireEffect.transform.SetParent(go.transform);
+        enemy.fireEffect.SetActive(false);
+        return enemy;
     }
 
     [Fact]
     public void EnemyA2WalksToThePlayerAndAttacks()
     {
-        EnemyA2Scene(new Vector3(0, 0, 30), out EnemyA2 enemy);
+        var enemy = EnemyA2Scene(new Vector3(0, 0, 30));
         var seen = Play(enemy.gameObject, 6);
         Assert.Contains("Walk", seen);
         Assert.Contains("Fire", seen);
@@ -113,9 +123,20 @@ public class EnemyTests : Scene
     }
 
     [Fact]
+    public void EnemyA2PicksANearbyFriendWhichTurnsToItAndAttacks()
+    {
+        var enemy = EnemyA2Scene(new Vector3(0, 0, 30));
+        var friend = EnemyA2At(new Vector3(8, 0, 0), "Friend");
+        var seen = Play(friend.gameObject, 3);
+        Assert.True(friend.transform.forward.x < -0.9f);
+        Assert.Contains("Fire", seen);
+        Assert.True(enemy.transform.forward.x > 0.9f);
+    }
+
+    [Fact]
     public void EnemyA2WandersToNavMeshPointsWhenThePlayerIsFar()
     {
-        EnemyA2Scene(new Vector3(0, 0, 100), out EnemyA2 enemy);
+        var enemy = EnemyA2Scene(new Vector3(0, 0, 100));
         Host.Step(1);
         Assert.True(enemy.GetComponent<Animator>().GetBool("Walk"));
         Assert.InRange(Vector3.Distance(enemy.transform.position, Vector3.zero), 0.5f, 15);
@@ -125,7 +146,7 @@ public class EnemyTests : Scene
     [Fact]
     public void EnemyA2HitsAct()
     {
-        EnemyA2Scene(new Vector3(0, 0, 100), out EnemyA2 enemy);
+        var enemy = EnemyA2Scene(new Vector3(0, 0, 100));
         Host.Step(Host.FrameTime);
         var anim = enemy.GetComponent<Animator>();
         var attacker = new GameObject("Knight");
@@ -141,9 +162,10 @@ public class EnemyTests : Scene
         spark.CollideWith(enemy.gameObject);
         Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("Damage"));
 
-        var burning = EnemyA2Scene(Vector3.zero, out EnemyA2 other);
+        var other = EnemyA2At(new Vector3(0, 0, 1), "Enemy");
         enemy.flameEffect = true;
         enemy.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = other.GetComponent<CharacterController>() });
         Assert.True(other.flameEffect);
+        Assert.True(other.fireEffect.activeSelf);
     }
 }

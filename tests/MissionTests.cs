@@ -221,6 +221,17 @@ public class MissionTests : Scene
         Assert.Equal(80, manager.BoostNumber());
         Assert.Equal(0.8f, manager.boostBar1.frontBar.fillAmount, 3);
         Assert.True(player.transform.position.y > 0.3f);
+
+        // Pressed a second apart, every jump made spends 20.
+        int jumps = 1;
+        for (int i = 0; i < 3; i++)
+        {
+            Host.Step(0.88f);
+            if (player.GetComponent<CharacterController>().isGrounded)
+                jumps++;
+            Press(KeyCode.Joystick1Button0);
+        }
+        Assert.Equal(100 - 20 * jumps, manager.BoostNumber());
     }
 
     [Fact]
@@ -253,9 +264,11 @@ public class MissionTests : Scene
         Assert.Equal("2", Text("MissionActNumberText"));
 
         MissionScene.Fire.Hold(true);
+        Host.Step(2 * Host.FrameTime);
+        Assert.Equal(36, enemy.health);
         Host.Step(1);
         MissionScene.Fire.Hold(false);
-        Assert.InRange(enemy.health, 26, 30);
+        Assert.Equal(26, enemy.health);
     }
 
     [Fact]
@@ -278,7 +291,8 @@ public class MissionTests : Scene
     public void EnemyHealthCountsDamageAndDiesOnceWithItsDeathAnimation()
     {
         Mission("Deal");
-        StartMission();
+        Press(KeyCode.Joystick1Button2);
+        // Hit on the frame the mission switches it on, before its Start.
         var enemy = Enemies("Enemy5(Clone)")[0];
         enemy.TakeDamage2(Vector3.zero, Vector3.zero, 1, null, null);
         Assert.Equal(3, enemy.health);

@@ -366,12 +366,13 @@ public class EnemyA2 : MonoBehaviour
 					}
 
 
-					// Enemies start SearchEnemy2 when any of the target fields is empty and no
+					// Enemies start SearchEnemy4 and SearchEnemy2 when any of the target fields is empty and no
 					// Dummy target is held. This runs every physics step, so several coroutines
 					// can be in flight at once; each one rerolls the target.
 					if (enemyTarget == null && this.gameObject.tag == "Enemy" && enemyTarget2 == null || aimTarget == null && this.gameObject.tag == "Enemy" && enemyTarget2 == null || player == null && this.gameObject.tag == "Enemy" && enemyTarget2 == null)
 					{
 
+						StartCoroutine("SearchEnemy4");
 						StartCoroutine("SearchEnemy2");
 					}
 					// Allies search for the nearest Enemy-tagged object instead of rolling between
@@ -540,6 +541,7 @@ public class EnemyA2 : MonoBehaviour
 				}
 			}
 		}
+		UpdateAIStates();
 
 		}
 
@@ -566,7 +568,7 @@ public class EnemyA2 : MonoBehaviour
 	private void FlameDelay()
 	{
 		effectON = false;
-		firePoint.SetActive(false);
+		fireEffect.SetActive(false);
 		flameEffect = false;
 	}
 
@@ -694,7 +696,7 @@ public class EnemyA2 : MonoBehaviour
 	public void FlameOn()
 	{
 		flameEffect = true;
-		firePoint.SetActive(true);
+		fireEffect.SetActive(true);
 	}
 
 	public void RBoxOn()
@@ -1177,7 +1179,7 @@ public class EnemyA2 : MonoBehaviour
 				{
 					anim.SetBool("Walk", false);
 					effectON = true;
-					firePoint.SetActive(true);
+					fireEffect.SetActive(true);
 					flameEffect = true;
 				}
 			}

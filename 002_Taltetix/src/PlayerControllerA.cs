@@ -96,6 +96,7 @@ public class PlayerControllerA : MonoBehaviour
     void OnFirePerformed(InputAction.CallbackContext context)
     {
         Debug.Log("FIRE");
+        nextFireTime = Time.time + fireRate;
         Shoot();
     }
 

@@ -10,7 +10,7 @@ namespace EnemyAI
         public float health = 100;
         private GameManager2 manager;
 
-        void Start()
+        void Awake()
         {
             manager = GameObject.Find("GameManager2").GetComponent<GameManager2>();
         }

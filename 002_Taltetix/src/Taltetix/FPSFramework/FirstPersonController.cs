@@ -11,7 +11,8 @@ namespace Taltetix.FPSFramework
     {
         private float walkSpeed = 5f;
         private float jumpSpeed = 8f;
-        private float gravity = 20f;
+        // A jump stays in the air for 1.6 s, past PlayerControllerA's 1.5 s jump window.
+        private float gravity = 10f;
         private UnityEngine.CharacterController controller;
         private float verticalSpeed;
         private bool canJump = true;
