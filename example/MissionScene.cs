@@ -71,7 +71,7 @@ public static class MissionScene
     }
 
     /// <summary>One of the game's one-second animation clips, with its events (time, method).</summary>
-    static AnimationClip Clip(string state, params (float time, string function)[] events)
+    public static AnimationClip Clip(string state, params (float time, string function)[] events)
     {
         var clip = new AnimationClip { name = state };
         foreach (var (time, function) in events)

@@ -97,11 +97,7 @@ public class EnemyTests : Scene
         go.AddComponent<Rigidbody>();
         var anim = go.AddComponent<Animator>();
         foreach (string state in new[] { "Fire", "Combo", "Combo2" })
-        {
-            var attack = new AnimationClip { name = state };
-            attack.AddEvent(new AnimationEvent { time = 0.9f, functionName = "AttackDelay" });
-            anim.AddClip(attack);
-        }
+            anim.AddClip(MissionScene.Clip(state, (0.9f, "AttackDelay")));
         go.AddComponent<NavMeshAgent>();
         go.AddComponent<AudioSource>();
         var enemy = go.AddComponent<EnemyA2>();
