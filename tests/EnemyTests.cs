@@ -35,6 +35,13 @@ public class EnemyTests : Scene
         Assert.InRange(Vector3.Distance(enemy.transform.position, player.position), 0, 4.1f);
         Assert.Contains("Fire", seen);
         Assert.InRange(player.GetComponent<SimplePlayerHealth>().PHealth(), 0, 90);
+
+        enemy.TakeDamage(Vector3.zero, Vector3.zero, enemy.health, null, null);
+        Host.Step(Host.FrameTime);
+        var anim = enemy.GetComponent<Animator>();
+        var sidestep = (anim.GetBool("Right"), anim.GetBool("Left"));
+        Host.Step(6);
+        Assert.Equal(sidestep, (anim.GetBool("Right"), anim.GetBool("Left")));
     }
 
     [Fact]
@@ -44,10 +51,12 @@ public class EnemyTests : Scene
         var creature = manager.creatureMaster.transform.Find("Enemy5(Clone)").gameObject;
         var friend = Object.Instantiate(creature, new Vector3(0, 0, -30), Quaternion.identity);
         friend.tag = "Friend";
-        Host.Step(10);
-        float distance = Vector3.Distance(friend.transform.position, Find("Player").transform.position);
-        Assert.InRange(distance, 2.9f, 20);
+        Host.Step(5);
         Assert.True(friend.GetComponent<Animator>().GetBool("Walk"));
+        Host.Step(5);
+        float distance = Vector3.Distance(friend.transform.position, Find("Player").transform.position);
+        Assert.InRange(distance, 2.9f, 4.1f);
+        Assert.False(friend.GetComponent<Animator>().GetBool("Walk"));
     }
 
     [Fact]
@@ -127,6 +136,12 @@ public class EnemyTests : Scene
         Assert.True(friend.transform.forward.x < -0.9f);
         Assert.Contains("Fire", seen);
         Assert.True(enemy.transform.forward.x > 0.9f);
+
+        Object.Destroy(enemy.gameObject);
+        var next = EnemyA2At(friend.transform.position + new Vector3(0, 0, -20), "Enemy");
+        Host.Step(3);
+        Vector3 toNext = (next.transform.position - friend.transform.position).normalized;
+        Assert.True(Vector3.Dot(friend.transform.forward, toNext) > 0.9f);
     }
 
     [Fact]
@@ -137,6 +152,10 @@ public class EnemyTests : Scene
         Assert.True(enemy.GetComponent<Animator>().GetBool("Walk"));
         Assert.InRange(Vector3.Distance(enemy.transform.position, Vector3.zero), 0.5f, 15);
         Assert.InRange(enemy.transform.position.z, -15, 15);
+
+        enemy.GetComponent<CharacterController>().Move(Vector3.up * 5);
+        Host.Step(Host.FrameTime);
+        Assert.Equal(4, enemy.transform.position.y, 2);
     }
 
     [Fact]

@@ -350,6 +350,7 @@ public class MissionTests : Scene
         Object.Destroy(punch);
         Host.Step(0.5f);
         Assert.True(player.transform.position.z > held);
+        Assert.False(player.GetComponent<Rigidbody>().isKinematic);
 
         var claw = new GameObject("Claw") { tag = "EClaw" };
         claw.AddComponent<BoxCollider>().isTrigger = true;

@@ -286,7 +286,7 @@ public class EnemyA2 : MonoBehaviour
 	{
 		// While airborne, the NavMeshAgent is turned off and gravity is added by hand. The agent
 		// is re-enabled on landing so it does not snap the body back onto the mesh in mid-air.
-		// mov.y keeps growing by 50 each airborne step and is never reset here.
+		// mov.y grows by 50 each airborne step and is reset on landing.
 		if (chara.isGrounded == false)
 		{
 			mov.y = mov.y - gravity;
@@ -298,6 +298,7 @@ public class EnemyA2 : MonoBehaviour
 			rigid.useGravity = false;
 			rigid.isKinematic = true;
 			navMeshAgent.enabled = true;
+			mov.y = 0;
 		}
 
 		master = GameObject.FindGameObjectWithTag("Player");
@@ -338,20 +339,19 @@ public class EnemyA2 : MonoBehaviour
 				if (navMeshAgent.isOnNavMesh)
 				{
 
-					// A sidestep re-sends its destination and schedules another end Invoke on
-					// every step it stays active. The first RightEnd/LeftEnd call, 2 s in, ends
-					// it.
+					// A sidestep re-sends its destination on every step it stays active and
+					// schedules one end Invoke. The RightEnd/LeftEnd call, 2 s in, ends it.
 					if (rightWalk == true)
 					{
 						navMeshAgent.SetDestination(rightPos);
 						anim.SetBool("Right", true);
-						Invoke("RightEnd", 2f);
+						if (!IsInvoking("RightEnd")) Invoke("RightEnd", 2f);
 					}
 					if (leftWalk == true)
 					{
 						navMeshAgent.SetDestination(leftPos);
 						anim.SetBool("Left", true);
-						Invoke("LeftEnd", 2f);
+						if (!IsInvoking("LeftEnd")) Invoke("LeftEnd", 2f);
 					}
 				}
 			}
@@ -777,7 +777,7 @@ public class EnemyA2 : MonoBehaviour
 				aimTarget = player.transform;
 				enemyTarget = aimTarget;
 			}
-			else
+			else if (actor != null)
 			{
 				player = actor;
 				aimTarget = player.transform;
@@ -795,11 +795,11 @@ public class EnemyA2 : MonoBehaviour
 		// enemies.
 		if (Random.Range(0, 0) == 0 && enemyCount != 0)
 		{
+			// nearDis is reset, so each search takes the nearest enemy there is now.
+			nearDis = 0f;
 			foreach (GameObject obj in GameObject.FindGameObjectsWithTag("Enemy"))
 			{
 				tmpDis = Vector3.Distance(obj.transform.position, base.transform.position);
-				// nearDis is a field and is never reset between searches. A later search keeps the
-				// old minimum, and a target is only replaced by one that is closer.
 				if (nearDis == 0f || nearDis > tmpDis)
 				{
 					nearDis = tmpDis;
@@ -817,6 +817,7 @@ public class EnemyA2 : MonoBehaviour
 		int friendCount = GameObject.FindGameObjectsWithTag("Friend").Length;
 		if (Random.Range(0, 10) < 4 && friendCount != 0)
 		{
+			nearDis = 0f;
 			foreach (GameObject obj in GameObject.FindGameObjectsWithTag("Friend"))
 			{
 				tmpDis = Vector3.Distance(obj.transform.position, base.transform.position);

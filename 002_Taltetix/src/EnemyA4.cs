@@ -294,7 +294,7 @@ public class EnemyA4 : MonoBehaviour
 	// active dodg
     private IEnumerator DodgeRoutine()
     {
-        while (true)
+        while (!killOnce)
         {
 			if(player != null)
 			{
@@ -338,13 +338,16 @@ public class EnemyA4 : MonoBehaviour
 					else
 					{
 						// This branch covers both "inside attackRange" and "beyond 20".
-						// AttackCombo is started here on every such pass, and 35% of passes also
-						// try a dodge or guard first.
+						// 35% of passes try a dodge or guard first; AttackCombo starts only when
+						// the unit is free, in range and past its cooldown, as in FixedUpdate.
 						if (Random.value < 0.35f)
 						{
 							TryReactToPlayer();
 						}
-						StartCoroutine(AttackCombo());
+						if (!isBusy && distanceToPlayer <= attackRange && (Time.time - lastActionTime) >= attackInterval)
+						{
+							StartCoroutine(AttackCombo());
+						}
 						anim.SetBool("Right", false);
 						anim.SetBool("Left", false);
 					}
@@ -476,10 +479,10 @@ public class EnemyA4 : MonoBehaviour
 		{
             // While a coroutine action is running, the normal variant neither chases nor starts
             // new attacks.
-            if (isBusy) return; // UŒ‚’†‚Í“®‚©‚È‚¢
+            if (isBusy || player == null) return; // UŒ‚’†‚Í“®‚©‚È‚¢
 
-            // player is expected to be set at this point. It comes from the "Player" tag lookup
-            // above.
+            // player comes from the "Player" tag lookup above; with no player there is nothing to
+            // chase.
             float distance = Vector3.Distance(transform.position, player.transform.position);
 
             // lastActionTime is stamped when a combo ends, so attackInterval is measured from the
@@ -1225,10 +1228,11 @@ public class EnemyA4 : MonoBehaviour
 	/// <summary>
 	/// In 70% of calls the ally takes the nearest enemy, but falls back to the player when the last
 	/// measured player distance (enemyPos2) is smaller. In the other 30% it goes to the player.
-	/// nearDis carries over between calls, as in SearchEnemy.
+	/// nearDis starts afresh on each call.
 	/// </summary>
 	private void SearchEnemy3()
 	{
+		nearDis = 0;
 		GameObject[] enObj2 = GameObject.FindGameObjectsWithTag("Enemy");
 		int pattern = UnityEngine.Random.Range(0, 10);
 		if (pattern < 7)

@@ -402,6 +402,7 @@ public class SimplePlayerHealth : HealthManager
         rb.velocity = Vector3.zero;
         rb.angularVelocity = Vector3.zero;
         // Kinematic keeps physics from moving the body while the position is held.
+        bool wasKinematic = rb.isKinematic;
         rb.isKinematic = true;
 
 
@@ -414,6 +415,7 @@ public class SimplePlayerHealth : HealthManager
             yield return null;
         }
 
+        rb.isKinematic = wasKinematic;
         isDamageLocked = false;
     }
 

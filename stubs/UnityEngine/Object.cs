@@ -186,6 +186,7 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Invocation(this, methodName, Time.time + time, -1));
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Host.invokes.Add(new Host.Invocation(this, methodName, Time.time + time, repeatRate));
+        public bool IsInvoking(string methodName) => Host.invokes.Any(i => i.target == this && i.method == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {

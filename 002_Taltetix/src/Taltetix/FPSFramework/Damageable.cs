@@ -35,9 +35,10 @@ public class Damageable : MonoBehaviour
 		}
 		if (health <= 0 )
 		{
-			anim.SetTrigger ("Death");
 			if (dead)
 				return;
+			dead = true;
+			anim.SetTrigger ("Death");
 		}
 	}
 }
