@@ -103,7 +103,6 @@ public class GameManager2 : MonoBehaviour
     private bool gameOverOK;
     private int totalPurgeEssence;
     private const int MaxRanking = 10;
-    private const int MaxRank = 10;
     void Start()
     {
         // Results are only cleared at the start of a run (day 0), so earlier days are kept as the
@@ -111,9 +110,8 @@ public class GameManager2 : MonoBehaviour
         if(dayNumber == 0){
             for (int i = 0; i < missionTotalNumber.Length; i++)
             {
-                // Subtracting a value from itself always yields zero, so this clears the slot.
-                missionTotalNumber[i] = missionTotalNumber[i] - missionTotalNumber[i];
-                missionResults[i] = missionResults[i] - missionResults[i];
+                missionTotalNumber[i] = 0;
+                missionResults[i] = 0;
             }
         }
         controller1.SetActive(true);
@@ -346,7 +344,7 @@ public class GameManager2 : MonoBehaviour
 
     void GameOver(){
         // Resets the static day to 0, so the next Start clears the stored results.
-        dayNumber -= dayNumber;
+        dayNumber = 0;
         SceneManager.LoadScene("Title");
     }
 
@@ -365,7 +363,7 @@ public class GameManager2 : MonoBehaviour
             if (!finalOK)
             {
                 // Resetting the day here means the next scene load starts a fresh run.
-                dayNumber -= dayNumber;
+                dayNumber = 0;
                 missionEnd = false;
                 finalOK = true;
                 rankPanel.SetActive(true);
@@ -439,8 +437,8 @@ public class GameManager2 : MonoBehaviour
             bgm[3].SetActive(false);
             camL.enabled = true;
             // Stores current health under "HPMax" so it can carry into the next day's scene.
-            float maxHp = player.GetComponent<SimplePlayerHealth>().PHealth();
-            PlayerPrefs.SetFloat("HPMax", maxHp);
+            float hp = player.GetComponent<SimplePlayerHealth>().PHealth();
+            PlayerPrefs.SetFloat("HPMax", hp);
             subcamera.transform.position = player.transform.position;
             subcamera.transform.rotation = player.transform.rotation;
             subcamera.SetActive(true);
@@ -686,9 +684,9 @@ public class GameManager2 : MonoBehaviour
         Debug.Log("=== Purge Essence Leaderboard ===");
         // Pads with zeros so every one of the ten slots has a value; these zeros are then saved as
         // real entries next time.
-        while (topPoints.Count < MaxRank)
+        while (topPoints.Count < MaxRanking)
         topPoints.Add(0);
-        for (int i = 0; i < MaxRank; i++)
+        for (int i = 0; i < MaxRanking; i++)
         {   
             if(rankingText != null && i < rankingText.Length){
                 rankingText[i].GetComponent<TextMeshProUGUI>().text = topPoints[i].ToString();
@@ -699,7 +697,7 @@ public class GameManager2 : MonoBehaviour
 
     private void SaveRanking()
     {
-        for (int i = 0; i < MaxRank; i++)
+        for (int i = 0; i < MaxRanking; i++)
         {
             string key = "PurgeEssence_" + i;
             // Slots past the list's length are deleted, so stale keys from a longer list do not
@@ -715,14 +713,14 @@ public class GameManager2 : MonoBehaviour
     private void LoadRanking()
     {
         topPoints.Clear();
-        for (int i = 0; i < MaxRank; i++)
+        for (int i = 0; i < MaxRanking; i++)
         {
             string key = "PurgeEssence_" + i;
             if (PlayerPrefs.HasKey(key))
                 topPoints.Add(PlayerPrefs.GetInt(key));
         }
         // Always ten entries after loading, so a new score first competes with zero-filled slots.
-        while (topPoints.Count < MaxRank)
+        while (topPoints.Count < MaxRanking)
         topPoints.Add(0);
     }
  
