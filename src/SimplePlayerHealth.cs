@@ -194,7 +194,7 @@ public class SimplePlayerHealth : HealthManager
                 hpBar.UpdateBar(health, HPMax);
             }
             //Perform dead operations
-            else if (!dead && !deathOnce == true)
+            else if (!dead && !deathOnce)
             {
                 // Set first so the 5 s failure call is scheduled once, not every frame.
                 deathOnce = true;
@@ -213,7 +213,7 @@ public class SimplePlayerHealth : HealthManager
                 hpBar.UpdateBar(healthF, healthFMax);
                 hpText.GetComponent<TextMeshProUGUI>().text = ((int)healthF).ToString() + "/" + healthFMax.ToString();                
             }
-            else if (!dead && !deathOnce == true)
+            else if (!dead && !deathOnce)
             {
                 deathOnce = true;
                 Death();               
@@ -313,13 +313,13 @@ public class SimplePlayerHealth : HealthManager
     {
         return healthF;
     }
-    public void SetHealthF(float he) 
+    public void SetHealthF(float hp) 
     {
-        healthF = he;
+        healthF = hp;
     }
-    public void SetPHealth(float hel)
+    public void SetPHealth(float hp)
     {
-        health = hel;
+        health = hp;
     }
 
     public float HPMaxTo() 
@@ -330,9 +330,9 @@ public class SimplePlayerHealth : HealthManager
     /// <summary>
     /// Capped at HPMax; negative amounts are not floored at zero.
     /// </summary>
-    public void HPPlus(float he) 
+    public void HPPlus(float hp) 
     {        
-            health += he;
+            health += hp;
         if (health >= HPMax) 
         {
             health = HPMax;
