@@ -134,9 +134,9 @@ public class EnemyA4 : MonoBehaviour
 	bool attackOK2 = false;
 	bool wallCol1, wallCol2;
 	Vector3 bloodPos;
-	float enemyPos,enemyPos2,enemyPos3;
-	Vector3 dia,dia2,dia3;
-	float diz,diz2,diz3;
+	float bigPlayerDistance,allyPlayerDistance,targetDistance;
+	Vector3 bigPlayerOffset,allyPlayerOffset,targetOffset;
+	float bigPlayerSqrDistance,allyPlayerSqrDistance,targetSqrDistance;
 	bool deathTime = false;
 	float deathAP;
 	bool enemyBreaker = false;
@@ -506,14 +506,14 @@ public class EnemyA4 : MonoBehaviour
 		{
 			if (player != null && navMeshAgent.enabled == true && gameObject.CompareTag("Enemy") && actor!=null)
 			{
-				dia = actor.transform.position - transform.position;
-				diz = Vector3.SqrMagnitude(dia);
-				enemyPos = Mathf.Sqrt(diz);
+				bigPlayerOffset = actor.transform.position - transform.position;
+				bigPlayerSqrDistance = Vector3.SqrMagnitude(bigPlayerOffset);
+				bigPlayerDistance = Mathf.Sqrt(bigPlayerSqrDistance);
 				if (gameObject.name == "BigEnemy(Clone)")
 				{
 					// Big variant engages between 1 and 10 units. It re-targets the player each
 					// tick and then rolls an attack.
-					if (enemyPos <= 10 && enemyPos > 1)
+					if (bigPlayerDistance <= 10 && bigPlayerDistance > 1)
 					{
 						if (navMeshAgent.isOnNavMesh)
 						{
@@ -531,7 +531,7 @@ public class EnemyA4 : MonoBehaviour
 				}
 				else
 				{
-                    if (enemyPos <= 13 && enemyPos > 1)
+                    if (bigPlayerDistance <= 13 && bigPlayerDistance > 1)
                     {
                         if (navMeshAgent.isOnNavMesh)
 						{
@@ -550,7 +550,7 @@ public class EnemyA4 : MonoBehaviour
 			}
 			// Within 15 units the big variant stands still and rolls each tick: 10% attack and 10%
 			// back walk.
-			if (gameObject.name == "BigEnemy(Clone)" && enemyPos <= 15)
+			if (gameObject.name == "BigEnemy(Clone)" && bigPlayerDistance <= 15)
 			{
 				anim.SetBool("Walk", false);
 				int pattern = Random.Range(0, 100);
@@ -565,7 +565,7 @@ public class EnemyA4 : MonoBehaviour
 				}
 			}
 
-			if (gameObject.name != "BigEnemy(Clone)" && enemyPos >= 20)
+			if (gameObject.name != "BigEnemy(Clone)" && bigPlayerDistance >= 20)
 			{
 				anim.SetBool("Right", false);
 				anim.SetBool("Left", false);
@@ -613,10 +613,10 @@ public class EnemyA4 : MonoBehaviour
         {
 			if(enemyTarget != null && player.CompareTag("Enemy"))
 			{
-				dia3 = transform.position - enemyTarget.transform.position;
-				diz3 = Vector3.SqrMagnitude(dia3);
-				enemyPos3 = Mathf.Sqrt(diz3);
-				if (navMeshAgent.enabled == false && enemyPos3 < 10 && enemyPos3 > 2.3f)
+				targetOffset = transform.position - enemyTarget.transform.position;
+				targetSqrDistance = Vector3.SqrMagnitude(targetOffset);
+				targetDistance = Mathf.Sqrt(targetSqrDistance);
+				if (navMeshAgent.enabled == false && targetDistance < 10 && targetDistance > 2.3f)
 				{
 					navMeshAgent.enabled = true;
 					anim.SetBool("Walk", true);
@@ -624,7 +624,7 @@ public class EnemyA4 : MonoBehaviour
 					UpdateAttack();
 				}
 				// At 2.3 units or less the ally stops walking and only attack rolls happen.
-				if (enemyPos3 <= 2.3f)
+				if (targetDistance <= 2.3f)
 				{
 					walkOK = false;
 					navMeshAgent.isStopped = true;
@@ -634,20 +634,20 @@ public class EnemyA4 : MonoBehaviour
 			}
 			if (player != actor && enemyTarget != null && navMeshAgent.isOnNavMesh)
 			{
-				if (enemyPos3 <= 2.3f)
+				if (targetDistance <= 2.3f)
 				{
 					walkOK = false;
 					navMeshAgent.isStopped = true;
 					anim.SetBool("Walk", false);
 					UpdateAttack();
 				}
-				if (enemyPos3 < 10 && enemyPos3 > 2.3f)
+				if (targetDistance < 10 && targetDistance > 2.3f)
 				{
 					anim.SetBool("Walk", true);
 					navMeshAgent.SetDestination(enemyTarget.position);
                     UpdateAttack();
                 }
-				else if (enemyPos3 >= 10)
+				else if (targetDistance >= 10)
 				{
 					player = null;
 					aimTarget = null;
@@ -659,7 +659,7 @@ public class EnemyA4 : MonoBehaviour
                     UpdateAttack();
 					SearchEnemy3();
 				}
-				if (enemyPos3 <= 2.3f)
+				if (targetDistance <= 2.3f)
 				{
 					walkOK = false;
 					navMeshAgent.isStopped = true;
@@ -668,12 +668,12 @@ public class EnemyA4 : MonoBehaviour
 				}
                 if (actor != null)
                 {
-                    dia2 = actor.transform.position - transform.position;
-                    diz2 = Vector3.SqrMagnitude(dia2);
-                    enemyPos2 = Mathf.Sqrt(diz2);
+                    allyPlayerOffset = actor.transform.position - transform.position;
+                    allyPlayerSqrDistance = Vector3.SqrMagnitude(allyPlayerOffset);
+                    allyPlayerDistance = Mathf.Sqrt(allyPlayerSqrDistance);
                     // If the player is closer than 7 units, the ally switches back to the player,
                     // which puts it into follow mode.
-                    if (enemyPos2 < 7)
+                    if (allyPlayerDistance < 7)
                     {
                         player = null;
                         aimTarget = null;
@@ -686,18 +686,18 @@ public class EnemyA4 : MonoBehaviour
             }
             if (player == actor && player != null)
             {
-                dia2 = actor.transform.position - transform.position;
-                diz2 = Vector3.SqrMagnitude(dia2);
-                enemyPos2 = Mathf.Sqrt(diz2);
+                allyPlayerOffset = actor.transform.position - transform.position;
+                allyPlayerSqrDistance = Vector3.SqrMagnitude(allyPlayerOffset);
+                allyPlayerDistance = Mathf.Sqrt(allyPlayerSqrDistance);
                 // Follow mode has a dead band. The ally stops within 4 units and chases only
                 // beyond 15, so between those distances it keeps whatever it was doing.
-                if (enemyPos2 <= 4)
+                if (allyPlayerDistance <= 4)
                 {
                     walkOK = false;
                     anim.SetBool("Walk", false);
                     navMeshAgent.isStopped = true;
 				}
-				else if (enemyPos2 > 15)
+				else if (allyPlayerDistance > 15)
 				{
 					walkOK = true;
 					anim.SetBool("Walk", true);
@@ -708,10 +708,10 @@ public class EnemyA4 : MonoBehaviour
                 GameObject[] eObj = GameObject.FindGameObjectsWithTag("Enemy");
                 foreach (GameObject enObj in eObj)
                 {
-                    dia3 = enObj.transform.position - transform.position;
-                    diz3 = Vector3.SqrMagnitude(dia3);
-                    enemyPos3 = Mathf.Sqrt(diz3);
-                    if (enemyPos3 < enemyPos2 && enemyPos3 > 2.3f)
+                    targetOffset = enObj.transform.position - transform.position;
+                    targetSqrDistance = Vector3.SqrMagnitude(targetOffset);
+                    targetDistance = Mathf.Sqrt(targetSqrDistance);
+                    if (targetDistance < allyPlayerDistance && targetDistance > 2.3f)
                     {
                         player = enObj;
                         aimTarget = player.transform;
@@ -1227,8 +1227,8 @@ public class EnemyA4 : MonoBehaviour
 	}
 	/// <summary>
 	/// In 70% of calls the ally takes the nearest enemy, but falls back to the player when the last
-	/// measured player distance (enemyPos2) is smaller. In the other 30% it goes to the player.
-	/// nearDis starts afresh on each call.
+	/// measured player distance (allyPlayerDistance) is smaller. In the other 30% it goes to the
+	/// player. nearDis starts afresh on each call.
 	/// </summary>
 	private void SearchEnemy3()
 	{
@@ -1253,7 +1253,7 @@ public class EnemyA4 : MonoBehaviour
 						player = enObj;
 						aimTarget = player.transform;
 						enemyTarget = aimTarget;
-						if (enemyPos2 < tmpDis)
+						if (allyPlayerDistance < tmpDis)
 						{
 							player = actor;
 							if (player != null)
@@ -1366,9 +1366,9 @@ public class EnemyA4 : MonoBehaviour
 		}
 		if (enemyTarget != null)
 		{
-			dia3 = enemyTarget.transform.position - transform.position;
-			diz3 = Vector3.SqrMagnitude(dia3);
-			enemyPos3 = Mathf.Sqrt(diz3);
+			targetOffset = enemyTarget.transform.position - transform.position;
+			targetSqrDistance = Vector3.SqrMagnitude(targetOffset);
+			targetDistance = Mathf.Sqrt(targetSqrDistance);
 		}
 		if (fireOK == false)
 		{
@@ -1386,7 +1386,7 @@ public class EnemyA4 : MonoBehaviour
 			Vector3 myForwardNoY = transform.forward;
 			myForwardNoY.y = 0;
 			//plan‚ÅƒpƒXŒõŒ¹‚ÉˆÊ’uî•ñ‚ð“n‚·‚Æ–ß‚è’l
-			if (Vector3.Angle(myForwardNoY, targetPositionNoY) < 40 && enemyPos3 < maxShoothingDistance)
+			if (Vector3.Angle(myForwardNoY, targetPositionNoY) < 40 && targetDistance < maxShoothingDistance)
 			{
 				int pattern2 = UnityEngine.Random.Range(0, 50);
 				// 80% of rolls (0 to 39) attack, unless already guarding or attacking. The attack
@@ -1431,7 +1431,7 @@ public class EnemyA4 : MonoBehaviour
 				}
                 // 10% of rolls (45 to 49) dodge, and only within 2 units. dodgeOK blocks repeats
                 // until DodgeDelay clears it 1.3 s later.
-                if (pattern2 >= 45 && pattern2 < 50 && dodgeOK == false && enemyPos3 < 2 && !dodgeROK && !shieldOK && !fireOK && !dodgeLOK && !dodgeOK && !foward)
+                if (pattern2 >= 45 && pattern2 < 50 && dodgeOK == false && targetDistance < 2 && !dodgeROK && !shieldOK && !fireOK && !dodgeLOK && !dodgeOK && !foward)
 				{
 					dodgeOK = true;//ÅŒã‚ÉƒŠƒZƒbƒg
 					if (navMeshAgent.isOnNavMesh)
