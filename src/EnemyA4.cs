@@ -149,7 +149,7 @@ public class EnemyA4 : MonoBehaviour
 	bool debugBool = false;
 	bool way1 = false;
 	bool way2 = false;
-    EnemyHealth eneHealth1;
+    EnemyHealth enemyHealth;
 	bool way3 = false;
 	bool way4 = false;
     public LayerMask wallLayer; // •Ç‚Ì”»’è—pƒŒƒCƒ„[
@@ -180,7 +180,7 @@ public class EnemyA4 : MonoBehaviour
 	
     protected virtual void Start()
     {
-		eneHealth1 = GetComponent<EnemyHealth>();
+		enemyHealth = GetComponent<EnemyHealth>();
 		chara = GetComponent<CharacterController>();
 		gameManager = GameObject.Find("GameManager2");
 		manager = gameManager.GetComponent<GameManager2>();
@@ -240,7 +240,6 @@ public class EnemyA4 : MonoBehaviour
 			navMeshAgent.enabled = true;
 			mov.y = 0;
 		}
-		bool a = gameManager != null;
 		bloodPos = transform.position + new Vector3(0, 0.5f, 0);
 		master= GameObject.FindGameObjectWithTag("Player");
 		ene = GetComponent<EnemyHealth>();
@@ -427,7 +426,6 @@ public class EnemyA4 : MonoBehaviour
     }
     protected virtual void FixedUpdate()
     {
-		bool a = gameManager != null;
 		EnemyHealth eneH = GetComponent<EnemyHealth>();
 		killOnce = eneH.KillOnce();
         if (killOnce)
@@ -435,7 +433,6 @@ public class EnemyA4 : MonoBehaviour
             anim.SetTrigger("Death");
             return;
         }
-		bool bo = gameManager != null;
         // ã•ûŒü‚ÉRay‚ğ”ò‚Î‚µA¡‚¢‚é•¨‘Ì‚ª“G‚Ìê‡A–²‚èæ‚Ì–@üƒxƒNƒgƒ‹‚ğæ“¾
         RaycastHit hit;
         // Casts 2 units down from 1 unit above the feet. Ground steeper than 45° clears the
@@ -705,15 +702,15 @@ public class EnemyA4 : MonoBehaviour
                 }
                 // Every enemy closer than the player but farther than 2.3 overwrites the target.
                 // The one chosen is the last match in the array, not the nearest.
-                GameObject[] eObj = GameObject.FindGameObjectsWithTag("Enemy");
-                foreach (GameObject enObj in eObj)
+                GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+                foreach (GameObject enemy in enemies)
                 {
-                    targetOffset = enObj.transform.position - transform.position;
+                    targetOffset = enemy.transform.position - transform.position;
                     targetSqrDistance = Vector3.SqrMagnitude(targetOffset);
                     targetDistance = Mathf.Sqrt(targetSqrDistance);
                     if (targetDistance < allyPlayerDistance && targetDistance > 2.3f)
                     {
-                        player = enObj;
+                        player = enemy;
                         aimTarget = player.transform;
                         enemyTarget = aimTarget;
                         navMeshAgent.SetDestination(enemyTarget.transform.position);
@@ -928,14 +925,14 @@ public class EnemyA4 : MonoBehaviour
 	/// <summary>
 	/// Only allies record this flag; for enemies the call has no effect.
 	/// </summary>
-	public void WallStop1(bool tru)
+	public void WallStop1(bool colliding)
 	{
 		if (gameObject.tag == "Friend")
 		{
-			wallCol1 = tru;
+			wallCol1 = colliding;
 		}
 	}
-	public void WallStop2(bool tru2)
+	public void WallStop2(bool colliding)
 	{
 
 	}
@@ -1193,21 +1190,21 @@ public class EnemyA4 : MonoBehaviour
 		// Searches 29 times in 30. One call in 30 leaves the target unchanged.
 		if (Random.Range(0, 30) != 0)
 		{
-			GameObject[] enObj = GameObject.FindGameObjectsWithTag("House");
-			if (enObj.Length != 0)
+			GameObject[] houses = GameObject.FindGameObjectsWithTag("House");
+			if (houses.Length != 0)
 			{
-				foreach (GameObject enObj2 in enObj)
+				foreach (GameObject house in houses)
 				{
 
-					if (enObj2 != null)
+					if (house != null)
 					{
-						tmpDis = Vector3.Distance(enObj2.transform.position, transform.position);
+						tmpDis = Vector3.Distance(house.transform.position, transform.position);
 					}
 
 					if (nearDis == 0 || nearDis > tmpDis)
 					{
 						nearDis = tmpDis;
-						aimTarget = enObj2.transform;
+						aimTarget = house.transform;
 						enemyTarget = aimTarget;
 					}
 				}
@@ -1233,15 +1230,15 @@ public class EnemyA4 : MonoBehaviour
 	private void SearchEnemy3()
 	{
 		nearDis = 0;
-		GameObject[] enObj2 = GameObject.FindGameObjectsWithTag("Enemy");
-		int pattern = UnityEngine.Random.Range(0, 10);
+		GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+		int pattern = Random.Range(0, 10);
 		if (pattern < 7)
 		{
-			if (enObj2.Length != 0)
+			if (enemies.Length != 0)
 			{
-				foreach (GameObject enObj in enObj2)
+				foreach (GameObject enemy in enemies)
 				{
-					tmpDis = Vector3.Distance(enObj.transform.position, transform.position);
+					tmpDis = Vector3.Distance(enemy.transform.position, transform.position);
 					if (actor != null)
 					{
 						playerDistance = Vector3.Distance(actor.transform.position, transform.position);
@@ -1250,7 +1247,7 @@ public class EnemyA4 : MonoBehaviour
 					if (nearDis == 0 || nearDis > tmpDis)
 					{
 						nearDis = tmpDis;
-						player = enObj;
+						player = enemy;
 						aimTarget = player.transform;
 						enemyTarget = aimTarget;
 						if (allyPlayerDistance < tmpDis)
@@ -1388,7 +1385,7 @@ public class EnemyA4 : MonoBehaviour
 			//plan‚ÅƒpƒXŒõŒ¹‚ÉˆÊ’uî•ñ‚ð“n‚·‚Æ–ß‚è’l
 			if (Vector3.Angle(myForwardNoY, targetPositionNoY) < 40 && targetDistance < maxShoothingDistance)
 			{
-				int pattern2 = UnityEngine.Random.Range(0, 50);
+				int pattern2 = Random.Range(0, 50);
 				// 80% of rolls (0 to 39) attack, unless already guarding or attacking. The attack
 				// split is 50% Fire, 20% Combo and 30% Combo2.
 				if (pattern2 < 40 && !shieldOK && !fireOK)
@@ -1397,7 +1394,7 @@ public class EnemyA4 : MonoBehaviour
 					{
 						navMeshAgent.isStopped = true;
 					}
-					int pattern = UnityEngine.Random.Range(0, 10);
+					int pattern = Random.Range(0, 10);
 					if (pattern < 5)
 					{
 						anim.SetTrigger("Fire");
@@ -1724,7 +1721,7 @@ public class EnemyA4 : MonoBehaviour
 			anim.SetTrigger("Damage");
             // Unguarded damage is playerAP × deathAP. Guarded damage below is half of that, so 10
             // and 1 give 10 or 5.
-            eneHealth1.TakeDamage(bloodPos, bloodPos,playerAP * deathAP, other.gameObject.GetComponent<MeshCollider>(), null);
+            enemyHealth.TakeDamage(bloodPos, bloodPos,playerAP * deathAP, other.gameObject.GetComponent<MeshCollider>(), null);
 			Invoke("DamageDelay", 0.2f);
 			way2 = false;
             return;
@@ -1735,7 +1732,7 @@ public class EnemyA4 : MonoBehaviour
 			player = other.gameObject.transform.root.gameObject;
 			enemyTarget = player.transform;
 			GameObject g = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
-            eneHealth1.TakeDamage(bloodPos, bloodPos,playerAP / 2 * deathAP, other.gameObject.GetComponent<MeshCollider>(), null);
+            enemyHealth.TakeDamage(bloodPos, bloodPos,playerAP / 2 * deathAP, other.gameObject.GetComponent<MeshCollider>(), null);
 			anim.SetTrigger("SDamage");
 			audioSource.PlayOneShot(blockSound);
 				
