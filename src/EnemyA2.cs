@@ -515,7 +515,7 @@ public class EnemyA2 : MonoBehaviour
 					minShoothingDistance = 0f;
 
 					// Keeps the unit from targeting its own transform.
-					if (enemyTarget == base.gameObject.transform)
+					if (enemyTarget == gameObject.transform)
 					{
 						enemyTarget = null;
 					}
@@ -731,11 +731,11 @@ public class EnemyA2 : MonoBehaviour
 
 	IEnumerator SearchEnemy()
 	{
-		float num = 100f;
+		float searchRange = 100f;
 		List <Transform> list = new List <Transform>();
 		foreach (GameObject obj in GameObject.FindGameObjectsWithTag("Dummy1"))
 		{
-			if (obj != null && Vector3.Distance(obj.transform.position, base.transform.position) <= num)
+			if (obj != null && Vector3.Distance(obj.transform.position, transform.position) <= searchRange)
 			{
 				list.Add(obj.transform);
 			}
@@ -799,7 +799,7 @@ public class EnemyA2 : MonoBehaviour
 			nearDis = 0f;
 			foreach (GameObject obj in GameObject.FindGameObjectsWithTag("Enemy"))
 			{
-				tmpDis = Vector3.Distance(obj.transform.position, base.transform.position);
+				tmpDis = Vector3.Distance(obj.transform.position, transform.position);
 				if (nearDis == 0f || nearDis > tmpDis)
 				{
 					nearDis = tmpDis;
@@ -820,8 +820,8 @@ public class EnemyA2 : MonoBehaviour
 			nearDis = 0f;
 			foreach (GameObject obj in GameObject.FindGameObjectsWithTag("Friend"))
 			{
-				tmpDis = Vector3.Distance(obj.transform.position, base.transform.position);
-				playerDistance = Vector3.Distance(actor.transform.position, base.transform.position);
+				tmpDis = Vector3.Distance(obj.transform.position, transform.position);
+				playerDistance = Vector3.Distance(actor.transform.position, transform.position);
 				if (nearDis == 0f || nearDis > tmpDis)
 				{
 					nearDis = tmpDis;
@@ -871,11 +871,11 @@ public class EnemyA2 : MonoBehaviour
 		{
 			// Chase speed goes up in steps: walk up to 5 units, run up to 7, sprint up to 11.
 			// Beyond 11 the speed stays at whatever was last set.
-			if (!(enemyTarget == null) && !backMove && navMeshAgent.enabled && !deathOK)
+			if (enemyTarget != null && !backMove && navMeshAgent.enabled && !deathOK)
 			{
-				Quaternion rotation = Quaternion.LookRotation(enemyTarget.position - base.transform.position);
-				base.transform.rotation = Quaternion.Slerp(base.transform.rotation, rotation, Time.deltaTime * rotateSpeed);
-				distance = Vector3.Distance(base.transform.position, enemyTarget.position);
+				Quaternion rotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+				transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * rotateSpeed);
+				distance = Vector3.Distance(transform.position, enemyTarget.position);
 				navMeshAgent.stoppingDistance = stoppingFollowDistance;
 				if (distance <= followWalkDistance)
 				{
@@ -918,13 +918,13 @@ public class EnemyA2 : MonoBehaviour
 		// is always the player's, even when the target is an ally.
 		if (playerDistance > 1f && playerDistance < 35f)
 		{
-			int num = Random.Range(0, 100);
+			int roll = Random.Range(0, 100);
 			anim.SetBool("Walk", true);
 
 
 			// 40% chance per call to start an attack: combo 10%, Combo2 10%, otherwise the Fire
 			// trigger. fireOK blocks a new roll until AttackDelay clears it.
-			if (num < 40 && !fireOK)
+			if (roll < 40 && !fireOK)
 			{
 				fireOK = true;
 				anim.SetBool("Walk", false);
@@ -955,16 +955,16 @@ public class EnemyA2 : MonoBehaviour
 			// 5% chance each for a right or left sidestep, and only while no other action flag is
 			// set. The target point is 2 or 3 units to the side (Random.Range with ints excludes
 			// 4) and 5 units ahead.
-			if (num >= 60 && num < 65 && !rightWalk && !leftWalk && !fireOK && !shieldOK && !dodgeLOK && !dodgeOK && !dodgeROK && !foward)
+			if (roll >= 60 && roll < 65 && !rightWalk && !leftWalk && !fireOK && !shieldOK && !dodgeLOK && !dodgeOK && !dodgeROK && !foward)
 			{
-				rightPos = base.transform.position + base.transform.right * (float)Random.Range(2, 4) + base.transform.forward * 5f;
+				rightPos = transform.position + transform.right * Random.Range(2, 4) + transform.forward * 5f;
 				anim.SetBool("Walk", false);
 				walkOK = false;
 				rightWalk = true;
 			}
-			if (num >= 65 && num < 70 && !leftWalk && !rightWalk && !fireOK && !shieldOK && !dodgeLOK && !dodgeOK && !dodgeROK && !foward)
+			if (roll >= 65 && roll < 70 && !leftWalk && !rightWalk && !fireOK && !shieldOK && !dodgeLOK && !dodgeOK && !dodgeROK && !foward)
 			{
-				leftPos = base.transform.position - base.transform.right * (float)Random.Range(2, 4) + base.transform.forward * 5f;
+				leftPos = transform.position - transform.right * Random.Range(2, 4) + transform.forward * 5f;
 				anim.SetBool("Walk", false);
 				walkOK = false;
 				leftWalk = true;
@@ -972,8 +972,8 @@ public class EnemyA2 : MonoBehaviour
 
 			// Needs enemyTarget to be non-null; case 2 and case 3 can call this before any target
 			// has been chosen.
-			Quaternion rotation = Quaternion.LookRotation(enemyTarget.position - base.transform.position);
-			base.transform.rotation = Quaternion.Slerp(base.transform.rotation, rotation, Time.deltaTime * rotateSpeed);
+			Quaternion rotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+			transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * rotateSpeed);
 		}
 	}
 
@@ -982,7 +982,7 @@ public class EnemyA2 : MonoBehaviour
 		shieldOK = false;
 		if (this.gameObject.tag == "Enemy")
 		{
-			if (!(shieldB == null))
+			if (shieldB != null)
 			{
 				shieldB.enabled = false;
 			}
@@ -1046,7 +1046,7 @@ public class EnemyA2 : MonoBehaviour
 					enemyTarget = player.transform;
 					aimTarget = enemyTarget;
 
-					Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, base.transform.rotation), 0.8f);
+					Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation), 0.8f);
 					anim.SetTrigger("SDamage");
 					audioSource.PlayOneShot(blockSound);
 				}
@@ -1068,7 +1068,7 @@ public class EnemyA2 : MonoBehaviour
 
 			// damageOnce makes each hit register once; it stays set until DamageDelay, DamageOff
 			// or the 0.3 s Invoke clears it, and a dead unit never clears it.
-			if (other.gameObject.tag == "SwordP" && !damageOnce == true)
+			if (other.gameObject.tag == "SwordP" && !damageOnce)
 			{
 				damageOnce = true;
 				Invoke("DamageDelay", 0.3f);
@@ -1083,10 +1083,10 @@ public class EnemyA2 : MonoBehaviour
 		// A burning unit that bumps into another enemy sets it on fire too.
 		if (collision.gameObject.tag == "Enemy")
 		{
-			EnemyA2 component = collision.gameObject.GetComponent<EnemyA2>();
+			EnemyA2 enemy = collision.gameObject.GetComponent<EnemyA2>();
 			if (flameEffect == true)
 			{
-				component.FlameOn();
+				enemy.FlameOn();
 			}
 		}
 	}
@@ -1095,7 +1095,7 @@ public class EnemyA2 : MonoBehaviour
 	{
 
 		// Particle hits use a shorter 0.2 s lockout than trigger hits.
-		if (other.gameObject.tag == "SwordP" && !damageOnce == true)
+		if (other.gameObject.tag == "SwordP" && !damageOnce)
 		{
 			damageOnce = true;
 			anim.SetTrigger("Damage");
@@ -1128,32 +1128,32 @@ public class EnemyA2 : MonoBehaviour
 
 	public void EnemyHit2(Vector3 other2, GameObject other)
 	{
-		var stateInfo = anim.GetCurrentAnimatorClipInfo(0);
+		var clipInfo = anim.GetCurrentAnimatorClipInfo(0);
 		// Blocking is decided by the clip playing on layer 0 at impact, matched by exact name
 		// against four guard clips; renaming a clip in the Animator silently turns blocks into
-		// hits. Reading stateInfo[0] needs at least one clip on layer 0, otherwise the index
+		// hits. Reading clipInfo[0] needs at least one clip on layer 0, otherwise the index
 		// throws.
-		if (damageOnce == false && shieldOK == true && stateInfo[0].clip.name == "NPS_Warr_shield_block" || damageOnce == false && shieldOK == true && stateInfo[0].clip.name == "Block" || damageOnce == false && shieldOK == true && stateInfo[0].clip.name == "BlockIdle" || damageOnce == false && shieldOK == true && stateInfo[0].clip.name == "ARPG_Halberd_Guard")
+		if (damageOnce == false && shieldOK == true && clipInfo[0].clip.name == "NPS_Warr_shield_block" || damageOnce == false && shieldOK == true && clipInfo[0].clip.name == "Block" || damageOnce == false && shieldOK == true && clipInfo[0].clip.name == "BlockIdle" || damageOnce == false && shieldOK == true && clipInfo[0].clip.name == "ARPG_Halberd_Guard")
 		{
 			damageOnce = true;
 			player = other.gameObject.transform.root.gameObject;
 			enemyTarget = null;
 			enemyTarget = player.transform;
-			Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, base.transform.rotation), 0.8f);
+			Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation), 0.8f);
 			anim.SetTrigger("SDamage");
 			audioSource.PlayOneShot(blockSound);
 		}
-		else if (damageOnce == false && shieldOK == false && stateInfo[0].clip.name == "NPS_Warr_shield_block" || damageOnce == false && shieldOK == false && stateInfo[0].clip.name == "Block" || damageOnce == false && shieldOK == false && stateInfo[0].clip.name == "BlockIdle" || damageOnce == false && shieldOK == false && stateInfo[0].clip.name == "ARPG_Halberd_Guard")
+		else if (damageOnce == false && shieldOK == false && clipInfo[0].clip.name == "NPS_Warr_shield_block" || damageOnce == false && shieldOK == false && clipInfo[0].clip.name == "Block" || damageOnce == false && shieldOK == false && clipInfo[0].clip.name == "BlockIdle" || damageOnce == false && shieldOK == false && clipInfo[0].clip.name == "ARPG_Halberd_Guard")
 		{
 			damageOnce = true;
 			player = other.gameObject.transform.root.gameObject;
 			enemyTarget = null;
 			enemyTarget = player.transform;
-			Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, base.transform.rotation), 0.8f);
+			Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation), 0.8f);
 			anim.SetTrigger("SDamage");
 			audioSource.PlayOneShot(blockSound);
 		}
-		else if (damageOnce == false && shieldOK == false && stateInfo[0].clip.name != "NPS_Warr_shield_block" && stateInfo[0].clip.name != "Block" && stateInfo[0].clip.name != "BlockIdle" && stateInfo[0].clip.name != "ARPG_Halberd_Guard")
+		else if (damageOnce == false && shieldOK == false && clipInfo[0].clip.name != "NPS_Warr_shield_block" && clipInfo[0].clip.name != "Block" && clipInfo[0].clip.name != "BlockIdle" && clipInfo[0].clip.name != "ARPG_Halberd_Guard")
 		{
 			damageOnce = true;
 			if (poisionEffect == false && electricEffect == false && flameEffect == false)
@@ -1184,7 +1184,7 @@ public class EnemyA2 : MonoBehaviour
 					flameEffect = true;
 				}
 			}
-			Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, base.transform.rotation), 0.8f);
+			Destroy(Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation), 0.8f);
 			anim.SetTrigger("Damage");
 		}
 	}
