@@ -21,8 +21,8 @@ public class CursorTrack : MonoBehaviour
         if (Physics.Raycast(camRay, out hit, camRayLength))
         {
             //direction
-            Vector3 buraya = hit.point - camRay.origin;
-            gun.rotation = Quaternion.LookRotation(buraya);
+            Vector3 direction = hit.point - camRay.origin;
+            gun.rotation = Quaternion.LookRotation(direction);
         }
     }
 }

@@ -18,7 +18,7 @@ public class ParticleCollision : MonoBehaviour
     {
         // Reuses one list so collisions do not allocate; the returned count, not the list length,
         // bounds the loop.
-        int numCollisionEvents = ParticlePhysicsExtensions.GetCollisionEvents(m_ParticleSystem, other, m_CollisionEvents);
+        int numCollisionEvents = m_ParticleSystem.GetCollisionEvents(other, m_CollisionEvents);
 
         for (int i = 0; i < numCollisionEvents; i++)
         {

@@ -65,9 +65,9 @@ public class PlayerControllerA : MonoBehaviour
     void Update()
     {
         // Rewrites the pick-up prompt each frame whenever it reads "F | X".
-        if(pickUpText.GetComponent<TextMeshProUGUI>().text == "F | X"){
+        if(pickUpText.text == "F | X"){
             Debug.Log("MOJI");
-            pickUpText.GetComponent<TextMeshProUGUI>().text = "X";
+            pickUpText.text = "X";
         }
         manager = gameManager.GetComponent<GameManager2>();
         boostNumber = manager.BoostNumber();
