@@ -78,9 +78,9 @@ public class GameManager2 : MonoBehaviour
     public static int dayNumber;
     private bool success;
     private bool missionEnd;
-    private Animator anim1;
-    private Animator anim2;
-    private Animator anim3;
+    private Animator startPanelAnim;
+    private Animator failedPanelAnim;
+    private Animator successPanelAnim;
     private bool questEnd;
     private AudioSource audioSource;
     private bool buttonOnce;
@@ -133,9 +133,9 @@ public class GameManager2 : MonoBehaviour
         missionStartPanel.SetActive(false);
         missionFailedPanel.SetActive(false);
         missionSuccessPanel.SetActive(false);
-        anim1 = missionStartPanel.GetComponent<Animator>();
-        anim2 = missionFailedPanel.GetComponent<Animator>();
-        anim3 = missionSuccessPanel.GetComponent<Animator>();
+        startPanelAnim = missionStartPanel.GetComponent<Animator>();
+        failedPanelAnim = missionFailedPanel.GetComponent<Animator>();
+        successPanelAnim = missionSuccessPanel.GetComponent<Animator>();
         bgm[0].SetActive(false);
         bgm[1].SetActive(false);
         bgm[2].SetActive(false);
@@ -181,7 +181,7 @@ public class GameManager2 : MonoBehaviour
                 crystalMaster.SetActive(true);
             }
              missionStartPanel.SetActive(false);
-            anim1.SetBool("Open", false);    
+            startPanelAnim.SetBool("Open", false);    
             bgm[0].SetActive(true);
             bgm[1].SetActive(false);
             bgm[2].SetActive(false);
@@ -448,7 +448,7 @@ public class GameManager2 : MonoBehaviour
             // enabled so audio keeps playing.
             player.SetActive(false);
             missionSuccessPanel.SetActive(true);
-            anim3.SetBool("Open", true);
+            successPanelAnim.SetBool("Open", true);
             missionResults[dayNumber] = 1;
         }
         }
@@ -476,7 +476,7 @@ public class GameManager2 : MonoBehaviour
             creatureMaster.SetActive(false);
             player.SetActive(false);
             missionFailedPanel.SetActive(true);
-            anim2.SetBool("Open", true);
+            failedPanelAnim.SetBool("Open", true);
             missionResults[dayNumber] = 0;
         }
     }
@@ -529,7 +529,7 @@ public class GameManager2 : MonoBehaviour
         bgm[3].SetActive(false);
         missionHeadText.GetComponent<TextMeshProUGUI>().text ="Mission " + (dayNumber + 1).ToString();
         missionStartPanel.SetActive(true);
-        anim1.SetBool("Open", true);
+        startPanelAnim.SetBool("Open", true);
         // The integer overload excludes the upper bound, so missionType is 0..4, matching the five
         // basePoints entries.
         missionType = Random.Range(0, 5);
